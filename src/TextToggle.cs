@@ -1,0 +1,85 @@
+using UnityEngine;
+
+class TextToggle : GUIObjectBase
+{
+
+    protected string imageName;
+    protected float width;
+    protected float height;
+    protected string buttonLabel = string.Empty;
+    protected bool state;
+    protected Rect buttonRect = new Rect(0, 0, 0, 0);
+
+
+    public TextToggle(string ID, float x, float y, float width, float height, string buttonText, bool developmentMode, ErrorFileClass errorFileHandler, string toolTip)
+    {
+        this.ID = ID;
+        this.x = x;
+        this.y = y;
+        this.toolTip = toolTip;
+        buttonLabel = buttonText;
+
+        this.width = width;
+        this.height = height;
+    }
+
+
+    public bool getState()
+    {
+        return state;
+    }
+
+    public void setState(bool newState)
+    {
+        state = newState;
+    }
+
+    public override UIReturnObject onGUI(Vector2 scaleFactor, ErrorFileClass errorFileHandler)
+    {
+        buttonRect.x = x * scaleFactor.x;
+        buttonRect.y = y * scaleFactor.y;
+        buttonRect.width = width * scaleFactor.x;
+        buttonRect.height = height * scaleFactor.y;
+
+        AutoCentre(ref buttonRect);
+        actualX = buttonRect.x;
+
+        GUIContent tempContent = new GUIContent(buttonLabel, ID);
+        
+        Color oldColor = GUI.contentColor;
+        GUI.contentColor = Color.black;
+        bool check = GUI.Toggle(buttonRect, state, tempContent);
+        GUI.contentColor = oldColor;
+        if (check != state)
+        {
+            state = check; 
+            return new UIReturnObject(ID); 
+        }
+        return new UIReturnObject();
+    }
+
+    public override void showToolTip(Vector2 scaleFactor, GUIStyle toolTipStyle)
+    {
+        if (toolTip != string.Empty)
+        {
+            float labelWidth = 200 * 1f;
+            float labelHeight = 60 * 1f;
+            float xPos = (x * scaleFactor.x) + 120;
+            float yPos = y * scaleFactor.y;
+            if ((xPos + labelWidth) > Screen.width)
+            {
+                xPos = (x * scaleFactor.x) - labelWidth;
+            }
+            if (yPos + labelHeight > Screen.height)
+            {
+                yPos = Screen.height - labelHeight;
+            }
+
+            Rect toolTipRect = new Rect(xPos, yPos, 200 * 1f, 60 * 1f);
+            GUI.Label(toolTipRect, toolTip, toolTipStyle);
+        }
+
+    }
+
+
+}
