@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Utility_Classes;
 
 internal sealed class TextCenter : TextObject
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using Utility_Classes;
 
 internal abstract class TextObject : GUIObjectBase
 {

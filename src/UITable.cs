@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Utility_Classes;
 
 public sealed class UITable : GUIObjectBase
 {

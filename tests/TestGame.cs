@@ -1,0 +1,126 @@
+/*
+ * Test helper: a temporary copy of the data folder and of the server's files, the game server
+ * stand-in on a free port of 127.0.0.1, and the scene the start builds, driven by the start's
+ * own commands.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class TestGame : IDisposable
+{
+	public readonly string folder = Path.Combine(Path.GetTempPath(), "gasgame-" + Guid.NewGuid().ToString("N"));
+	public readonly string dataPath;
+	public readonly string serverFolder;
+	HttpListener server;
+	public GameObject gameLogic;
+
+	public TestGame(bool useServer = true, bool serverUp = true, bool build = true)
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root);
+		dataPath = Path.Combine(folder, "Assets");
+		serverFolder = Path.Combine(folder, "files");
+		copy(Path.Combine(root, "Assets"), dataPath);
+		copy(Path.Combine(root, "stubs", "GameServer", "files"), serverFolder);
+		int port = freePort();
+		File.WriteAllText(Path.Combine(dataPath, "WebServerSetUp.xml"), "<WebServerClass><address>http://127.0.0.1:" + port + "</address></WebServerClass>");
+		if (serverUp) server = GameServer.Start(port, serverFolder);
+		if (build) Build(useServer);
+	}
+
+	public void Build(bool useServer)
+	{
+		gameLogic = Scene.Build(dataPath, useServer);
+		Host.Frame();
+	}
+
+	static void copy(string from, string to)
+	{
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(to, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
+	}
+
+	static int freePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	public gameControl control { get { return gameLogic.GetComponent<gameControl>(); } }
+
+	public GUIParser parser { get { return gameLogic.GetComponent<GUIParser>(); } }
+
+	public GameControlVariables variables { get { return control.gameControlVariables; } }
+
+	/// <summary>Runs the start's commands, each followed by one frame.</summary>
+	public void Do(params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			if (command.StartsWith("click ") && !command.Substring(6).Any(char.IsDigit)) Assert.True(Has(command.Substring(6)), "no control " + command.Substring(6));
+			Program.Run(command);
+		}
+	}
+
+	public bool Has(string name) { return Host.drawn.Any(d => d.enabled && (d.tooltip == name || d.text == name)); }
+
+	public DrawnItem Drawn(string name) { return Host.drawn.LastOrDefault(d => d.tooltip == name || d.text == name); }
+
+	public string Window { get { DrawnItem window = Host.drawn.LastOrDefault(d => d.kind == "Window"); return window == null ? null : window.text; } }
+
+	public string[] ScoreLog()
+	{
+		string log = Path.Combine(serverFolder, "scores.log");
+		return File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+	}
+
+	/// <summary>Signs in and starts the chosen scenario, as a player does from the root menu.</summary>
+	public void NewGame(int map = 0, int difficulty = 0)
+	{
+		Do("type tester", "click userIDComfirmed");
+		if (map == 1) Do("click 587 235");
+		if (difficulty == 1) Do("click 587 325");
+		Do("click StartNewGame", "frames 5");
+	}
+
+	/// <summary>Starts the next day and lets the trucks settle at the depot.</summary>
+	public void StartDay()
+	{
+		Do("click startNewDay", "frames 3");
+	}
+
+	public CustomerScript Customer(string name) { return GameObject.Find(name).GetComponent<CustomerScript>(); }
+
+	/// <summary>The screen point of a customer's icon, a depot's button or a truck's sprite.</summary>
+	public string At(string name)
+	{
+		Vector3 screen = control.gameCamera.WorldToScreenPoint(GameObject.Find(name).transform.position);
+		return (screen.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (Screen.height - screen.y).ToString(System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	public void Dispose()
+	{
+		if (server != null) server.Stop();
+		try
+		{
+			Directory.Delete(folder, true);
+		}
+		catch (IOException)
+		{
+		}
+	}
+}
