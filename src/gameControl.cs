@@ -805,6 +805,34 @@ public class gameControl : MonoBehaviour {
 		
 	}
 	
+	private void UI_StartNewGame() {
+		StartNewGame();
+	}
+	
+	private void UI_selectedMap(List<object> arguments) {
+		selectedMap = (arguments[0] as TextToolbar).getValue();
+	}
+	
+	private void UI_selectedDifficulty(List<object> arguments) {
+		selectedDifficulty = (arguments[0] as TextToolbar).getValue();
+	}
+	
+	private void UI_startNewDay() {
+		startNewDay();
+	}
+	
+	private void UI_endDay() {
+		endDay();
+	}
+	
+	private void UI_removeLastCustomer() {
+		removeLastCustomer();
+	}
+	
+	private void UI_resetToDayStart() {
+		resetToDayStart();
+	}
+	
 	//called when the player has finished typing and clicks ok on the UI window,
 	//the called function gets the input from the input field and assigns it to the session variable userID
 	private void UI_userIDComfirmed() {
