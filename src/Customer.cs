@@ -52,7 +52,7 @@ public class Customer {
 	
 	public int getProjectedBelowSafetyDay(int today,float maxVehicleCapacity){
 		int i = today;
-		 while ((i < predicatedTankLevels.Length-1) && (getGasLevel(i)  >= safetyLevel)) {
+		 while ((i < (predicatedTankLevels.Length-1)/SampleInDay) && (getGasLevel(i)  >= safetyLevel)) {
                 i++;
 		 }
 		return i;

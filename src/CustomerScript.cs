@@ -593,7 +593,7 @@ public class CustomerScript : MonoBehaviour
 		
 		int currentDay = gameControlScript.gameControlVariables.dayCount;
 
-		// Uses dayCount for the level, while the map gauge uses currentSampleDay.
+		// Uses dayCount for the level, the day the map gauge follows through currentSampleDay.
 		customerCurrentGasLevel = controlData.getGasLevel(currentDay) - gameControlScript.gameControlVariables.gasTransferredTodayToday(this.gameObject);
 
 		customerGasBar = GUIParserScript.getPopUpObjectPointer("customerGasBar") as VerticalBarChart;

@@ -499,6 +499,10 @@ public class gameControl : MonoBehaviour {
 		Debug.Log("start new day function");
 		GameState = GameStates.realTime;		
 		gameControlVariables.setUpForNextDay(1);	
+		if (GameState == GameStates.endGame) {
+			return;
+		}
+		currentSampleDay = gameControlVariables.dayCount;
 		BroadcastMessage("startRealTimeSession");		
 		BroadcastMessage("changeMenu","RealTimeRoot");
 		setUpCamera();
