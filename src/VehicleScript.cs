@@ -217,7 +217,7 @@ public class VehicleScript : MonoBehaviour
 	}
     public void deserializeSerializableNodeList()
     {
-        storedDestinations = new List<DestinationNode>[gameControlScript.gameControlVariables.playableDays];
+        storedDestinations = new List<DestinationNode>[gameControlScript.gameControlVariables.playableDays+2];
         int i = 0;
         if (controlData.SerializableNodeList == null)
         {
@@ -291,7 +291,8 @@ public class VehicleScript : MonoBehaviour
 		lineRenderer=gameControlScript.gameCamera.GetComponent<GLLineRenderer>();
 		arrowColor=new Color(1,1,1,0.5f);
 				
-		storedDestinations=new List<DestinationNode>[gameControlScript.gameControlVariables.playableDays+2];
+		if (storedDestinations==null)
+			storedDestinations=new List<DestinationNode>[gameControlScript.gameControlVariables.playableDays+2];
 		destinations=new List<DestinationNode>();
 	}
 	public int getNumberTrips()

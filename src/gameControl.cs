@@ -578,7 +578,6 @@ public class gameControl : MonoBehaviour {
 			clearOldInstantiations();
 		}
 		loadGame(fileName);
-		gameControlVariables._dayCount -= 1;
 		foreach( ForecastTank thisForecast in gameControlVariables.Forecast) {
 			thisForecast.splitTheValues(); //only executed when a new game is created.
 		}

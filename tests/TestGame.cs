@@ -19,6 +19,7 @@ public sealed class TestGame : IDisposable
 	public readonly string dataPath;
 	public readonly string serverFolder;
 	HttpListener server;
+	public readonly string address;
 	public GameObject gameLogic;
 
 	public TestGame(bool useServer = true, bool serverUp = true, bool build = true)
@@ -30,7 +31,8 @@ public sealed class TestGame : IDisposable
 		copy(Path.Combine(root, "Assets"), dataPath);
 		copy(Path.Combine(root, "stubs", "GameServer", "files"), serverFolder);
 		int port = freePort();
-		File.WriteAllText(Path.Combine(dataPath, "WebServerSetUp.xml"), "<WebServerClass><address>http://127.0.0.1:" + port + "</address></WebServerClass>");
+		address = "http://127.0.0.1:" + port;
+		File.WriteAllText(Path.Combine(dataPath, "WebServerSetUp.xml"), "<WebServerClass><address>" + address + "</address></WebServerClass>");
 		if (serverUp) server = GameServer.Start(port, serverFolder);
 		if (build) Build(useServer);
 	}
@@ -45,6 +47,7 @@ public sealed class TestGame : IDisposable
 	{
 		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
 		{
+			if (Path.GetFileName(file) == "scores.log") continue;
 			string target = Path.Combine(to, Path.GetRelativePath(from, file));
 			Directory.CreateDirectory(Path.GetDirectoryName(target));
 			File.Copy(file, target);
@@ -101,6 +104,12 @@ public sealed class TestGame : IDisposable
 	public void StartDay()
 	{
 		Do("click startNewDay", "frames 3");
+	}
+
+	/// <summary>Clicks a tank customer and moves the given share of the slider's range into it.</summary>
+	public void Deliver(string name, float share)
+	{
+		Do("click " + At(name), "click " + (402 + 300 * share).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 366", "click CustomerTransferGas_confirm");
 	}
 
 	public CustomerScript Customer(string name) { return GameObject.Find(name).GetComponent<CustomerScript>(); }
