@@ -66,7 +66,7 @@ public class MenuTests
 			Assert.Equal("Choose a map", game.Drawn("full").text);
 			Assert.NotNull(game.Drawn("plain left"));
 			Assert.NotNull(game.Drawn("plain right"));
-			game.Do("frames 1", "click press", "click 250 135", "click 170 230", "click Add row", "click 70 170", "type abc");
+			game.Do("frames 1", "click press", "click 250 135", "click 169.5 230", "click Add row", "click 70 170", "type abc");
 			Assert.Equal(new[] { "press 0", "choice 1", "amount 75" }, recorder.calls);
 			Assert.Equal("first|*second", Host.drawn.Single(d => d.kind == "Toolbar").text);
 			Assert.Equal("abc", Host.drawn.Single(d => d.kind == "TextField").text);

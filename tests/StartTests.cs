@@ -136,10 +136,12 @@ public class StartTests
 
 			game.Do("click startNewDay", "frames 2");
 			Assert.Equal(3, game.variables.dayCount);
+			game.Deliver("Alder Bakery", 0.5f);
+			delivered -= game.Route(0).destinations[0].gasMoved;
 			game.Do("click endDay", "click startNewDay", "frames 2");
 			Assert.Equal("EndGame", game.control.menuOpen);
 			Assert.Equal(delivered, game.variables._LTotalDelivered, 0);
-			Assert.Equal(1, game.variables._LTotalNumberDeliveries);
+			Assert.Equal(2, game.variables._LTotalNumberDeliveries);
 		}
 	}
 

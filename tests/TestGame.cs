@@ -109,17 +109,29 @@ public sealed class TestGame : IDisposable
 	/// <summary>Clicks a tank customer and moves the given share of the slider's range into it.</summary>
 	public void Deliver(string name, float share)
 	{
-		Do("click " + At(name), "click " + (402 + 300 * share).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 366", "click CustomerTransferGas_confirm");
+		Do("click " + At(name), "click " + (402 + 299 * share).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 366", "click CustomerTransferGas_confirm");
 	}
 
 	public CustomerScript Customer(string name) { return GameObject.Find(name).GetComponent<CustomerScript>(); }
 
-	/// <summary>The screen point of a customer's icon, a depot's button or a truck's sprite.</summary>
-	public string At(string name)
+	/// <summary>The screen point of an object's world position, moved by dx, dy pixels.</summary>
+	public string At(GameObject target, float dx = 0, float dy = 0)
 	{
-		Vector3 screen = control.gameCamera.WorldToScreenPoint(GameObject.Find(name).transform.position);
-		return (screen.x).ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + (Screen.height - screen.y).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		Vector3 screen = control.gameCamera.WorldToScreenPoint(target.transform.position);
+		return number(screen.x + dx) + " " + number(Screen.height - screen.y + dy);
 	}
+
+	static string number(float value) { return value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+
+	/// <summary>A customer's icon.</summary>
+	public string At(string name) { return At(GameObject.Find(name)); }
+
+	/// <summary>The depot's button, drawn above and right of its point.</summary>
+	public string Depot { get { return At(variables.Sources[0].getSourceObject(), 6.5f, -68); } }
+
+	public string Truck(int index) { return At(variables.vehicles[index].getVehicleObject()); }
+
+	public VehicleScript Route(int index) { return variables.vehicles[index].getVehicleObject().GetComponent<VehicleScript>(); }
 
 	public void Dispose()
 	{

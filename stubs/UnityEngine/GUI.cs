@@ -214,10 +214,11 @@ namespace UnityEngine
 			return selected;
 		}
 
+		/// <summary>The sliders take the value at the click, their first and last pixels being their ends.</summary>
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
 			Vector2? at = click(position);
-			if (at != null) value = leftValue + at.Value.x / position.width * (rightValue - leftValue);
+			if (at != null) value = leftValue + Mathf.Clamp01(at.Value.x / (position.width - 1)) * (rightValue - leftValue);
 			Host.record("Slider", position, string.Empty, value.ToString(CultureInfo.InvariantCulture));
 			return value;
 		}
@@ -225,7 +226,7 @@ namespace UnityEngine
 		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue)
 		{
 			Vector2? at = click(position);
-			if (at != null) value = topValue + at.Value.y / position.height * (bottomValue - topValue);
+			if (at != null) value = topValue + Mathf.Clamp01(at.Value.y / (position.height - 1)) * (bottomValue - topValue);
 			Host.record("Slider", position, string.Empty, value.ToString(CultureInfo.InvariantCulture));
 			return value;
 		}

@@ -17,6 +17,7 @@ namespace UnityEngine
 		public Rect rect;
 		public string tooltip;
 		public string text;
+		public Color background;
 
 		public override string ToString()
 		{
@@ -221,7 +222,7 @@ namespace UnityEngine
 		internal static void record(string kind, Rect rect, string tooltip, string text)
 		{
 			if (Event.current == null || Event.current.type != EventType.Repaint) return;
-			drawn.Add(new DrawnItem { kind = kind, enabled = GUI.enabled, rect = GUI.toScreen(rect), tooltip = tooltip ?? string.Empty, text = text ?? string.Empty });
+			drawn.Add(new DrawnItem { kind = kind, enabled = GUI.enabled, rect = GUI.toScreen(rect), tooltip = tooltip ?? string.Empty, text = text ?? string.Empty, background = GUI.backgroundColor });
 		}
 	}
 }
