@@ -584,7 +584,6 @@ public class gameControl : MonoBehaviour {
 		gameControlVariables.playableDays = (int)(gameControlVariables.parameters.horizonPlanning/24);
 		gameControlVariables.getMapBounds();
 		instantiateCustomers();
-		setUpCustomerForecast();
 		instantiateSources();
 		instantiateVehicles();
 		deserializeVehicleSerializableNodeList();

@@ -125,6 +125,7 @@ public class StartTests
 			game.Do("click endDay", "click startNewDay");
 			float delivered = game.variables._totalDeliveredToDate;
 			Assert.True(delivered > 0);
+			float elmLevel = game.Customer("Elm School").controlData.getGasLevel(2);
 			game.Do("click endDay", "click #Popup_PopupQuit", "click SaveGameConfirmWhenQuit");
 
 			game.Build(useServer: true);
@@ -133,6 +134,7 @@ public class StartTests
 			Assert.Null(game.Window);
 			Assert.Equal(2, game.variables.dayCount);
 			Assert.Equal(delivered, game.variables._totalDeliveredToDate);
+			Assert.Equal(elmLevel, game.Customer("Elm School").controlData.getGasLevel(2));
 
 			game.Do("click startNewDay", "frames 2");
 			Assert.Equal(3, game.variables.dayCount);

@@ -28,7 +28,7 @@ public sealed class TestGame : IDisposable
 		while (!File.Exists(Path.Combine(root, "Game.slnx"))) root = Path.GetDirectoryName(root);
 		dataPath = Path.Combine(folder, "Assets");
 		serverFolder = Path.Combine(folder, "files");
-		copy(Path.Combine(root, "Assets"), dataPath);
+		copy(Path.Combine(root, "Assets", "Resources"), Path.Combine(dataPath, "Resources"));
 		copy(Path.Combine(root, "stubs", "GameServer", "files"), serverFolder);
 		int port = freePort();
 		address = "http://127.0.0.1:" + port;
