@@ -18,8 +18,6 @@ namespace UnityEngine
 		internal Vector2 point;
 		internal string typed;
 
-		public Vector2 mousePosition { get { return point; } }
-
 		public void Use() { type = EventType.Used; }
 	}
 
@@ -32,8 +30,6 @@ namespace UnityEngine
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
-
-		public RectOffset() { }
 
 		public RectOffset(int left, int right, int top, int bottom)
 		{
@@ -65,7 +61,7 @@ namespace UnityEngine
 		public bool wordWrap;
 		public FontStyle fontStyle;
 		public TextClipping clipping;
-		public RectOffset padding = new RectOffset();
+		public RectOffset padding = new RectOffset(0, 0, 0, 0);
 	}
 
 	public class GUISkin : Object
@@ -81,8 +77,6 @@ namespace UnityEngine
 	{
 		public string text = string.Empty;
 		public string tooltip = string.Empty;
-
-		public GUIContent() { }
 
 		public GUIContent(string text) { this.text = text; }
 
@@ -238,7 +232,8 @@ namespace UnityEngine
 		/// <summary>Takes typed text while focused; a click inside focuses it.</summary>
 		public static string TextField(Rect position, string text, GUIStyle style)
 		{
-			string name = nextControlName ?? "field" + toScreen(position);
+			Rect screenRect = toScreen(position);
+			string name = nextControlName ?? "field " + screenRect.x + " " + screenRect.y;
 			nextControlName = null;
 			if (click(position) != null) focusedControl = name;
 			Event current = Event.current;

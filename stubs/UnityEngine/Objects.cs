@@ -37,8 +37,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return instanceID; }
 
-		public static implicit operator bool(Object o) { return !isNull(o); }
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject clone = ((GameObject)original).cloneTree(null);
@@ -46,8 +44,6 @@ namespace UnityEngine
 			clone.transform.position = position;
 			return clone;
 		}
-
-		public static Object Instantiate(Object original) { return Instantiate(original, ((GameObject)original).transform.position, Quaternion.identity); }
 
 		/// <summary>Takes effect at the end of the frame, for the object's children too.</summary>
 		public static void Destroy(Object target)
@@ -71,8 +67,6 @@ namespace UnityEngine
 			components.Add(transform);
 			Host.objects.Add(this);
 		}
-
-		public GameObject() : this("New Game Object") { }
 
 		public static GameObject Find(string name)
 		{
@@ -215,7 +209,6 @@ namespace UnityEngine
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
 
 		public Transform parent
 		{

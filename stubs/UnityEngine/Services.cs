@@ -135,8 +135,8 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		public readonly string url;
-		public byte[] bytes;
+		readonly string url;
+		byte[] bytes;
 		public string error;
 
 		public WWW(string url) : this(url, null) { }
@@ -163,8 +163,6 @@ namespace UnityEngine
 				bytes = new byte[0];
 			}
 		}
-
-		public bool isDone { get { return true; } }
 
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
