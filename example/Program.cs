@@ -38,7 +38,7 @@ public static class Program
 			case "screen":
 				foreach (DrawnItem item in Host.drawn) Console.WriteLine(item.ToString().Replace("\n", "\\n"));
 				Console.WriteLine("GL\t" + Host.triangles);
-				return true;
+				break;
 			case "frames":
 				for (int i = 1; i < int.Parse(argument); i++) Host.Frame();
 				break;
