@@ -70,10 +70,16 @@ public static class Program
 			Host.Click(at[0], at[1]);
 			return true;
 		}
-		DrawnItem control = Host.drawn.LastOrDefault(d => d.enabled && (d.tooltip == argument || d.text == argument));
+		DrawnItem control = Control(argument);
 		if (control == null) return false;
 		Host.Click(control.rect.x + control.rect.width / 2, control.rect.y + control.rect.height / 2);
 		return true;
+	}
+
+	/// <summary>The enabled control drawn last frame whose tooltip or text is the name; the last drawn when several are.</summary>
+	public static DrawnItem Control(string name)
+	{
+		return Host.drawn.LastOrDefault(d => d.enabled && (d.tooltip == name || d.text == name));
 	}
 
 	static float[] point(string argument)

@@ -79,7 +79,7 @@ public sealed class TestGame : IDisposable
 		}
 	}
 
-	public bool Has(string name) { return Host.drawn.Any(d => d.enabled && (d.tooltip == name || d.text == name)); }
+	public bool Has(string name) { return Program.Control(name) != null; }
 
 	public DrawnItem Drawn(string name) { return Host.drawn.LastOrDefault(d => d.tooltip == name || d.text == name); }
 

@@ -128,6 +128,13 @@ namespace UnityEngine
 			if (!string.IsNullOrEmpty(controlTooltip) && toScreen(rect).Contains(mouse())) tooltip = controlTooltip;
 		}
 
+		/// <summary>Records a control showing content, and takes its tooltip when the mouse is over it.</summary>
+		static void show(string kind, Rect position, GUIContent content)
+		{
+			setTooltip(position, content.tooltip);
+			Host.record(kind, position, content.tooltip, content.text);
+		}
+
 		/// <summary>The point of a click inside the rect, relative to the rect, once; the click is then used.</summary>
 		static Vector2? click(Rect rect)
 		{
@@ -143,13 +150,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
 
-		public static void Label(Rect position, GUIContent content) { Label(position, content, null); }
-
-		public static void Label(Rect position, GUIContent content, GUIStyle style)
-		{
-			setTooltip(position, content.tooltip);
-			Host.record("Label", position, content.tooltip, content.text);
-		}
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { show("Label", position, content); }
 
 		public static void Box(Rect position, string text) { Box(position, new GUIContent(text), null); }
 
@@ -157,11 +158,7 @@ namespace UnityEngine
 
 		public static void Box(Rect position, GUIContent content) { Box(position, content, null); }
 
-		public static void Box(Rect position, GUIContent content, GUIStyle style)
-		{
-			setTooltip(position, content.tooltip);
-			Host.record("Box", position, content.tooltip, content.text);
-		}
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { show("Box", position, content); }
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), null); }
 
@@ -171,8 +168,7 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
-			setTooltip(position, content.tooltip);
-			Host.record("Button", position, content.tooltip, content.text);
+			show("Button", position, content);
 			return click(position) != null;
 		}
 

@@ -69,7 +69,7 @@ namespace UnityEngine
 
 		public static void Click(float x, float y)
 		{
-			Input.mousePosition = new Vector3(x, Screen.height - y, 0);
+			Hover(x, y);
 			pendingEvents.Enqueue(new Event { type = EventType.MouseDown, point = new Vector2(x, y) });
 		}
 
