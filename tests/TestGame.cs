@@ -109,7 +109,7 @@ public sealed class TestGame : IDisposable
 	/// <summary>Clicks a tank customer and moves the given share of the slider's range into it.</summary>
 	public void Deliver(string name, float share)
 	{
-		Do("click " + At(name), "click " + (402 + 299 * share).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 366", "click CustomerTransferGas_confirm");
+		Do("click " + At(name), "click " + number(402 + 299 * share) + " 366", "click CustomerTransferGas_confirm");
 	}
 
 	public CustomerScript Customer(string name) { return GameObject.Find(name).GetComponent<CustomerScript>(); }

@@ -121,11 +121,9 @@ namespace UnityEngine
 
 		internal static Rect toScreen(Rect rect) { return new Rect(rect.x + offset.x, rect.y + offset.y, rect.width, rect.height); }
 
-		static Vector2 mouse() { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); }
-
 		static void setTooltip(Rect rect, string controlTooltip)
 		{
-			if (!string.IsNullOrEmpty(controlTooltip) && toScreen(rect).Contains(mouse())) tooltip = controlTooltip;
+			if (!string.IsNullOrEmpty(controlTooltip) && toScreen(rect).Contains(Host.mouseGUIPoint())) tooltip = controlTooltip;
 		}
 
 		/// <summary>Records a control showing content, and takes its tooltip when the mouse is over it.</summary>

@@ -83,7 +83,8 @@ namespace UnityEngine
 			pendingEvents.Enqueue(new Event { type = EventType.KeyDown, typed = text, point = mouseGUIPoint() });
 		}
 
-		static Vector2 mouseGUIPoint() { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); }
+		/// <summary>The mouse in GUI pixels, top left origin.</summary>
+		internal static Vector2 mouseGUIPoint() { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); }
 
 		/// <summary>
 		/// One frame: Start for behaviours made before this frame, Update, coroutines, OnPostRender on
