@@ -97,7 +97,7 @@ public class Customer {
 			const int startOffSetHourForDayUsage = 12;
 			int midHourOfDay = (today-1) * SampleInDay + startOffSetHourForDayUsage; //At moment just this time
 			//update predicted values
-			for (int j=midHourOfDay + 1;j<predicatedTankLevels.Length-1;j++) {
+			for (int j=midHourOfDay + 1;j<predicatedTankLevels.Length;j++) {
 				var valueBeforeAddition = predicatedTankLevels[j];
 				predicatedTankLevels[j]+=tankAddition;
 				if 	(predicatedTankLevels[j]>capacity) {
@@ -132,7 +132,7 @@ public class Customer {
 			            int midHourOfDay = today * SampleInDay + startOffSetHourForDayUsage;
 						float delivery = destination.gasMoved;
 						//From this time onwards adjust the array
-						for (int j=midHourOfDay + 1;j<predicatedTankLevels.Length-1;j++) {
+						for (int j=midHourOfDay + 1;j<predicatedTankLevels.Length;j++) {
 							predicatedTankLevels[j]-=delivery;
 						}
 		         }

@@ -17,10 +17,10 @@ public class ForecastTank {
 	
 	
 	public void splitTheValues(){
-		 splitValuesStrings = values.Split(new Char[] {' '});
+		 splitValuesStrings = values.Split(new Char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
 		 foreach (string s in splitValuesStrings) {
             try {
-             forcastUsage.Add(Single.Parse(s));
+             forcastUsage.Add(Single.Parse(s, System.Globalization.CultureInfo.InvariantCulture));
 			} catch {
 				forcastUsage.Add(0);
 			}

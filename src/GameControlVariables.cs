@@ -730,9 +730,12 @@ public class GameControlVariables {
 		string theFilePath =saveGamePath + "/" + fileName;
 		GameControlVariables gameControlInput;
 		FileStream fs = new FileStream(theFilePath, FileMode.Open, FileAccess.Read);
-		XmlSerializer xs = new XmlSerializer(this.GetType());
-		gameControlInput = xs.Deserialize(createSafeReader(fs)) as GameControlVariables;
-		fs.Close();
+		try {
+			XmlSerializer xs = new XmlSerializer(this.GetType());
+			gameControlInput = xs.Deserialize(createSafeReader(fs)) as GameControlVariables;
+		} finally {
+			fs.Close();
+		}
 		return gameControlInput;
 	}
 	
@@ -744,13 +747,7 @@ public class GameControlVariables {
 	
 	public static byte[] ToByteArray(String StringToConvert)
 	{
-	    char[] chars = StringToConvert.ToCharArray();
-	    byte[] bytes = new byte[chars.Length];
-	
-	    for (int i = 0; i < chars.Length; i++)
-	        bytes[i] = Convert.ToByte(chars[i]);
-	
-	    return bytes;
+	    return System.Text.Encoding.UTF8.GetBytes(StringToConvert);
 	}
 	
 	

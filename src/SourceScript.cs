@@ -78,6 +78,7 @@ public class SourceScript : MonoBehaviour {
 		if ((gameControlScript.getCorrectTankCapacity(selectedVehicle)>selectedVehicle.getInterimVehicleGasLevel()) && (selectedVehicle.getVehicleObject().GetComponent<VehicleScript>().canLoadTruckNew()))
 		{
 			GUIParserScript.createPopup("PopupSourceGasTransfer");
+			vehicleGasLevel=GUIParserScript.getPopUpObjectPointer("VehicleGasLevel") as HorizontalBarChart;
 			int dayCount=gameControlScript.gameControlVariables.dayCount;
 			float arrivalTime=selectedVehicle.getVehicleObject().GetComponent<VehicleScript>().getArrivalTime(this.gameObject);
 			GUIParserScript.setPrimaryPopUpValueByIDTime("arrivalTime",GUIParserScript.getLocalizedString("Arrival")+": ",arrivalTime);
@@ -98,9 +99,11 @@ public class SourceScript : MonoBehaviour {
 	
 	public void  UI_SourceTransferGas_norefill()
 	{		
-		goToSource();	
-		GUIParserScript.closePopup();
-
+		if (this.gameObject.GetInstanceID()==gameControlScript.objectIDXClicked)
+		{
+			goToSource();	
+			GUIParserScript.closePopup();
+		}
 	}
 	
 	void goToSource()

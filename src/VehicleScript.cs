@@ -203,7 +203,7 @@ public class VehicleScript : MonoBehaviour
 
 		if ((destinations[destinations.Count-1].isDepot()==false))
 		{	
-            prospectiveTripTime += destinations[destinations.Count - 1].calculateJourneyTiime(source.getSourceObject(), controlData.tractorSpeed);
+            prospectiveTripTime += destinations[destinations.Count - 1].calculateJourneyTiime(source.getSourceObject(), controlData.tractorSpeed) * 60;
 			
 		
 		}
@@ -576,7 +576,7 @@ public class VehicleScript : MonoBehaviour
         if (dif > 0)
 		{
 			GameObject p1=destinations[destinations.Count-1].destinationObject; //actual last Node
-			GameObject p2=destinations[destinations.Count-2].destinationObject; //Node before
+			GameObject p2=destinations.Count>1 ? destinations[destinations.Count-2].destinationObject : gameControlScript.getVehicleDepot(); //Node before
 			float dist=Vector3.Distance(p1.transform.position, p2.transform.position);
 			float dist_cost=dist/1000*controlData.distanceCost;
 			float otim_cost=dif*gameControlScript.gameControlVariables.parameters.extraHoursCost;

@@ -146,6 +146,7 @@ public class gameControl : MonoBehaviour {
 		XmlReader reader = XmlReader.Create(fs, readerSettings);
 		XmlSerializer serial = new XmlSerializer(webServerClass.GetType());	
 		webServerClass = serial.Deserialize(reader) as WebServerClass;
+		fs.Close();
 	}
 	
 	// Use this for initialization
@@ -260,7 +261,7 @@ public class gameControl : MonoBehaviour {
 	}
 	
 	void controlOptions() {
-		GetComponent<AudioSource>().volume = musicVolume;
+		GetComponent<AudioSource>().volume = musicVolume / 100f;
 	}
 
 	//destroy current instances of customers vehicles and sources

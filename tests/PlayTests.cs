@@ -204,6 +204,31 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void ARefillNeedsTimeForTheLoadAndOnlyTheClickedDepotAnswers()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.NewGame();
+			game.StartDay();
+			game.Do("click " + game.Truck(1));
+			game.Deliver("Elm School", 0.1f);
+			game.Deliver("Cedar Mill", 0.1f);
+			Assert.True(game.control.getCorrectOvertime(game.control.vehicleDepot) < 0);
+			game.Do("click " + game.Depot);
+			Assert.Null(game.Window);
+			Assert.Equal(0, game.Route(1).destinations[2].gasMoved);
+		}
+		using (TestGame game = new TestGame())
+		{
+			game.EditLevel("</Sources>", "<Source><geoIndex>101</geoIndex><name>North depot</name><setupTime>45</setupTime><latitude>50.200</latitude><longitude>4.500</longitude></Source></Sources>");
+			game.NewGame();
+			game.StartDay();
+			game.Do("click " + game.Depot, "click SourceTransferGas_norefill");
+			Assert.Equal(game.control.vehicleDepot, game.Route(0).destinations.Single().destinationObject);
+		}
+	}
+
+	[Fact]
 	public void ClickingATruckSelectsItAndPlanEditsDropStops()
 	{
 		using (TestGame game = new TestGame())

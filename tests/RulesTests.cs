@@ -50,5 +50,14 @@ public class RulesTests
 			float ben = legs * 1.5f + 2 * 25 + km("Brook Farm", "source(Clone)") * 1.5f + overtime * 0.8f;
 			Assert.Equal(elm + ben, game.variables._totalCostToDate, 1);
 		}
+		using (TestGame game = new TestGame())
+		{
+			game.EditLevel("<maxAmplitude>200</maxAmplitude>", "<maxAmplitude>30</maxAmplitude>");
+			game.NewGame();
+			game.StartDay();
+			game.Do("click LoadTruck");
+			Assert.Single(game.Route(1).destinations);
+			Assert.Equal((45 - 30) * 0.8f, game.control.getOvertimePenaltyCost());
+		}
 	}
 }

@@ -50,6 +50,14 @@ public class StartTests
 			Assert.Contains("gameScenario=level2Difficulty2.xml", upload);
 			Assert.Contains("status=NotCompleted", upload);
 		}
+		using (TestGame game = new TestGame())
+		{
+			game.EditLevel("us-ascii", "utf-8");
+			game.EditLevel("Alder Bakery", "\u0141\u00f3d\u017a Bakery");
+			game.NewGame();
+			Assert.Equal("TurnBasedRoot", game.control.menuOpen);
+			Assert.Equal("\u0141\u00f3d\u017a Bakery", game.variables.customers[0].name);
+		}
 	}
 
 	[Fact]

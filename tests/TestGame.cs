@@ -112,6 +112,25 @@ public sealed class TestGame : IDisposable
 		Do("click " + At(name), "click " + number(402 + 299 * share) + " 366", "click CustomerTransferGas_confirm");
 	}
 
+	/// <summary>Replaces text in the first scenario's level file that the server serves.</summary>
+	public void EditLevel(string from, string to)
+	{
+		string level = Path.Combine(serverFolder, "level1Difficulty1.xml");
+		File.WriteAllText(level, File.ReadAllText(level).Replace(from, to));
+	}
+
+	/// <summary>Writes a PNG header of the given size under the data folder's Resources.</summary>
+	public void Png(string path, int width, int height)
+	{
+		byte[] png = new byte[24];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }.CopyTo(png, 0);
+		png[19] = (byte)width;
+		png[23] = (byte)height;
+		string file = Path.Combine(dataPath, "Resources", path);
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllBytes(file, png);
+	}
+
 	public CustomerScript Customer(string name) { return GameObject.Find(name).GetComponent<CustomerScript>(); }
 
 	/// <summary>The screen point of an object's world position, moved by dx, dy pixels.</summary>
