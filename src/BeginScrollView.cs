@@ -15,6 +15,9 @@ using UnityEngine;
     public BeginScrollView(string ID, float x, float y, float width, float height, float viewX, float viewY, float viewWidth, float viewHeight, bool developmentMode, ErrorFileClass errorFileHandler, string toolTip)
     {
         this.ID = ID;
+        this.x = x;
+        this.y = y;
+        this.toolTip = toolTip;
         position.x = x;
         position.y = y;
         position.width = width;

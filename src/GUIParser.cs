@@ -91,7 +91,7 @@ public class GUIParser : MonoBehaviour
 	
 	void readLocalizedFile()
 	{
-		if(LocalizedFileName!=string.Empty)
+		if(LocalizedFileName!=string.Empty && LocalizedFileName!="none")
 		{
 			if(developmentMode==false)
 			{
@@ -142,6 +142,8 @@ public class GUIParser : MonoBehaviour
 		
 		int lineLength =  line.Length;
 		int delimiter = line.IndexOf(",");
+		if(delimiter<0)
+		{return;}
 		
 		token = line.Substring(0,delimiter); 
 		LocalizedString = line.Substring(delimiter+1,lineLength-delimiter-1);
@@ -161,6 +163,8 @@ public class GUIParser : MonoBehaviour
 		try
 		{
 			string returnString = (string)localizationTable[token];
+			if(returnString==null)
+			{return "!Missing localization";}
 			return returnString;
 		}
 		catch
@@ -190,26 +194,34 @@ public class GUIParser : MonoBehaviour
 		errorFileHandler.openErrorFile(GUIFileName,developmentMode);
 		string tempString = string.Empty;
 		errorFileHandler.lineNumber = 1;
-		foreach (char c in GUIFile) 
-       	{ 
-			int i =  (int)c;
-			if  (i < 30)
-			{
-				if(tempString.Length>0)
+		try
+		{
+			foreach (char c in GUIFile) 
+	       	{ 
+				int i =  (int)c;
+				if  (i < 30)
 				{
+					if(tempString.Length>0)
+					{
 
-					parseLine(tempString,ref ThisGUIObjectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
-					errorFileHandler.lineNumber++;
-				}
+						parseLine(tempString,ref ThisGUIObjectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
+						errorFileHandler.lineNumber++;
+					}
 				
-				tempString = string.Empty;
+					tempString = string.Empty;
+				}
+				else
+				{
+					tempString+=c;
+				}
 			}
-			else
-			{
-				tempString+=c;
-			}
+			if(tempString.Length>0)
+			{parseLine(tempString,ref ThisGUIObjectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);}
 		}
-		errorFileHandler.closeErrorFile();
+		finally
+		{
+			errorFileHandler.closeErrorFile();
+		}
 	}
 	
 	void WriteGUIGile()
@@ -570,8 +582,8 @@ public class GUIParser : MonoBehaviour
 			break;
 			
 			case ("VerticalSliderStyle"):
-				string SliderName200 = "/SliderData/"+getLabel(ref line,ref index);
-				string thumbName200 = "/SliderData/"+getLabel(ref line,ref index);
+				string SliderName200 = "/"+getLabel(ref line,ref index);
+				string thumbName200 = "/"+getLabel(ref line,ref index);
 				setUpVerticalSliderSkin(genericSkin,SliderName200,thumbName200,developmentMode,errorFileHandler);
 			break;
 			
@@ -861,7 +873,8 @@ public class GUIParser : MonoBehaviour
 		}
 		catch
 		{
-			
+			Debug.Log("Missing token "+ID);
+			return null;
 		}
 		GUIObjectBase returnValue = GUIObjectList[index];
 		return returnValue;
@@ -869,32 +882,38 @@ public class GUIParser : MonoBehaviour
 	public void setPrimaryValueByID(string ID,Texture2D newValue)
 	{
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(newValue);	
 	}
 	public void setPrimaryValueByID(string ID,bool newValue)
 	{
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(newValue);	
 	}
 	public void setPrimaryValueByID(string ID,string newValue)
 	{
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(newValue);	
 	}
 	public void setPrimaryValueByID(string ID,int newValue)
 	{
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(newValue);	
 	}	
 	public void setPrimaryValueByID(string ID,float newValue)
 	{
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(newValue);				
 	}
 	
 	public void setFloatValueByID(string ID,float newValue)
 	{
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(newValue);				
 	}
 	public void setPrimaryValueByIDTime(string ID, string title,float newValue)
@@ -903,6 +922,7 @@ public class GUIParser : MonoBehaviour
 		int miuntesInt = (int)((newValue * 60)%60);
 		string miuntes = (miuntesInt<10)?("0"+miuntesInt.ToString()):(miuntesInt.ToString());
 		GUIObjectBase pointer = getUIObjectPointer(ID);
+		if(pointer==null){return;}
 		pointer.setValue(title+hours+":"+miuntes);				
 	}
 	
@@ -940,11 +960,11 @@ public class GUIParser : MonoBehaviour
 		string miuntes = (miuntesInt<10)?("0"+miuntesInt.ToString()):(miuntesInt.ToString());
 		
 		string hourString;
-		if(newValue == 60.0f)
+		if(newValue == 1.0f)
 		{
 			hourString = " hour";	
 		}
-		else if(newValue >= 120)
+		else if(newValue >= 2)
 		{
 			hourString = " hours";	
 		}

@@ -15,6 +15,9 @@ public class ImageToolbar : GUIObjectBase {
     public ImageToolbar (string ID, float x, float y, float width, float height, string[] ToolbarImageNames, bool developmentMode, ErrorFileClass errorFileHandler, string toolTip)
     {
         this.ID = ID;
+        this.x = x;
+        this.y = y;
+        this.toolTip = toolTip;
         position.x = x;
         position.y = y;
         position.width = width;

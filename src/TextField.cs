@@ -32,7 +32,9 @@ class TextField : GUIObjectBase
 
     public int asInt()
     {
-        return int.Parse(stringToEdit);
+        int value;
+        int.TryParse(stringToEdit, out value);
+        return value;
     }
 
     public string asString()

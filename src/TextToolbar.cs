@@ -14,6 +14,9 @@ class TextToolbar : GUIObjectBase {
     public TextToolbar (string ID, float x, float y, float width, float height, string[] ToolbarStrings, bool developmentMode, ErrorFileClass errorFileHandler, string toolTip, string textFont, string colour , int fontSize)
     {
         this.ID = ID;
+        this.x = x;
+        this.y = y;
+        this.toolTip = toolTip;
         position.x = x;
         position.y = y;
         position.width = width;

@@ -365,7 +365,7 @@ public sealed class UITable : GUIObjectBase
         return new Vector2()
         {
             x = getTableWidth(errorFileHandler) * scaleFactor.x,
-            y = tableContent.Count * bodyHeight * scaleFactor.y
+            y = (tableContent.Count * bodyHeight + (scrollHeader ? headerHeight : 0)) * scaleFactor.y
         };
     }
 
@@ -521,6 +521,7 @@ public sealed class UITable : GUIObjectBase
         y = scrollPosition.y;
 
         Color restoreBackGroundColor = GUI.backgroundColor;
+        Color restoreContentColor = GUI.contentColor;
         GUI.backgroundColor = highlightColor;
 
 
@@ -539,6 +540,7 @@ public sealed class UITable : GUIObjectBase
         }
 
         GUI.backgroundColor = restoreBackGroundColor;
+        GUI.contentColor = restoreContentColor;
 
     }
 

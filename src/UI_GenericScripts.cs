@@ -259,10 +259,10 @@ public abstract class GUIObjectBase
 		{
 			errorFileHandler.reportParseError(e);
 		}
-		redFactor /= 256;
-		greenFactor /= 256;
-		blueFactor /= 256;
-		alphaFactor /= 256;
+		redFactor /= 255;
+		greenFactor /= 255;
+		blueFactor /= 255;
+		alphaFactor /= 255;
 		Color colour = new Color(redFactor, greenFactor, blueFactor, alphaFactor);
 		return colour;
 	}
@@ -495,6 +495,7 @@ internal sealed class HorizontalBarChart: GUIObjectBase
 		this.width = width;
 		this.height = height;
 		this.maxValue = maxValue;
+		this.toolTip = toolTip;
 		this.rounded = rounded;
 		this.developmentMode = developmentMode;
 		this.errorFileHandler = errorFileHandler;
@@ -638,6 +639,7 @@ internal sealed class VerticalBarChart: GUIObjectBase
 		this.width = width;
 		this.height = height;
 		this.maxValue = maxValue;
+		this.toolTip = toolTip;
 		this.developmentMode = developmentMode;
 		this.errorFileHandler = errorFileHandler;
 		
@@ -922,6 +924,8 @@ internal sealed class GUIImage: GUIObjectBase
 		this.x = x;
 		this.y = y;
 		this.image = image;
+		this.width = image.width;
+		this.height = image.height;
 	}
 
 	public override UIReturnObject onGUI(Vector2 scaleFactor, ErrorFileClass errorFileHandler)
@@ -1094,12 +1098,11 @@ internal class ImageToggleSized : GUIObjectBase
 	}
 	
 	/// <summary>
-	/// Any exception during layout or drawing is swallowed, and the state is then compared as if
-	/// the toggle returned false.
+	/// Any exception during layout or drawing is swallowed, and the state then stays as it was.
 	/// </summary>
 	public override UIReturnObject onGUI(Vector2 scaleFactor, ErrorFileClass errorFileHandler)
 	{
-		bool newState = false;
+		bool newState = state;
 		buttonRect.x = x*scaleFactor.x;
 		buttonRect.y = y*scaleFactor.y;
 		try
@@ -1189,7 +1192,7 @@ internal class ImageToggle : GUIObjectBase
 	
 	public override UIReturnObject onGUI(Vector2 scaleFactor, ErrorFileClass errorFileHandler)
 	{
-		bool newState = false;
+		bool newState = state;
 		buttonRect.x = x*scaleFactor.x;
 		buttonRect.y = y*scaleFactor.y;
 		try

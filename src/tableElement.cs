@@ -22,6 +22,7 @@ public class tableElement
         set
         {
             _stringContent = value;
+            elementType = elementTypes.stringType;
         }
     }
     // all of the content should be stored as a string.

@@ -61,7 +61,10 @@ public class MenuTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			Recorder recorder = open(game);
+			Recorder recorder = open(game, testMenu + "textButton,last,600,320,120,30,Last, ");
+			Assert.True(game.Has("last"));
+			game.parser.setPrimaryValueByID("missing", "changed");
+			game.Do("frames 1");
 			Assert.Equal("Gas Delivery Planner", game.Drawn("centred").text);
 			Assert.Equal("Choose a map", game.Drawn("full").text);
 			Assert.NotNull(game.Drawn("plain left"));
@@ -70,7 +73,9 @@ public class MenuTests
 			Assert.Equal(new[] { "press 0", "choice 1", "amount 75" }, recorder.calls);
 			Assert.Equal("first|*second", Host.drawn.Single(d => d.kind == "Toolbar").text);
 			Assert.Equal("abc", Host.drawn.Single(d => d.kind == "TextField").text);
+			Assert.Equal(0, ((TextField)game.parser.getUIObjectPointer("name")).asInt());
 			Assert.Equal(2 + 2, Host.drawn.Count(d => d.rect.y >= 400 && (d.kind == "Button" || d.kind == "Box")));
+			Assert.Equal(24 + 24, ((UITable)game.parser.getUIObjectPointer("list")).getTableDimensions(new Vector2(1, 1), null).y);
 
 			game.Do("click #ChangeMenu_TurnBasedRoot");
 			Assert.Equal("TurnBasedRoot", game.control.menuOpen);
@@ -96,6 +101,60 @@ public class MenuTests
 				Assert.False(game.control.paused);
 			}
 			Assert.Equal(new[] { "accept PopupTest", "cancel PopupTest", "close PopupTest" }, recorder.calls);
+		}
+	}
+
+	[Fact]
+	public void ALocalizationLineWithoutACommaOrNoLocalizationFileStillStartsTheMenus()
+	{
+		using (TestGame game = new TestGame(build: false))
+		{
+			File.AppendAllText(Path.Combine(game.dataPath, "Resources", "Localization", "English.txt"), "a line without a comma\n");
+			game.Build(useServer: true);
+			Assert.NotNull(game.Drawn("StartNewGame"));
+			game.gameLogic = Scene.Build(game.dataPath, true);
+			game.parser.LocalizedFileName = "none";
+			Host.Frame();
+			Assert.Equal("!Missing localization", game.Drawn("StartNewGame").text);
+		}
+	}
+
+	class TipHost : MonoBehaviour
+	{
+		public GUIObjectBase[] controls;
+
+		void OnGUI()
+		{
+			foreach (GUIObjectBase control in controls) control.showToolTip(new Vector2(1, 1), new GUIStyle());
+		}
+	}
+
+	[Fact]
+	public void StylesTogglesAndTooltipsKeepWhatTheyWereGiven()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.Png("ArtistUIData/SliderData/vbar_up.png", 8, 8);
+			open(game, testMenu + "VerticalSliderStyle,vbar,vthumb\n" + "ImageToggle,tog,20,560,check,Tip, \n" + "ImageToggleSized,togs,200,560,check,Label,120,30,Eurostib,ffffffff,14,Tip\n");
+			Assert.Equal("vbar_up", game.parser.genericSkin.verticalSlider.normal.background.name);
+			game.parser.setPrimaryValueByID("tog", true);
+			game.parser.setPrimaryValueByID("togs", true);
+			game.parser.getUIObjectPointer("togs").enabled = false;
+			game.Do("frames 1");
+			Assert.True(((ImageToggle)game.parser.getUIObjectPointer("tog")).getState());
+			Assert.True(((ImageToggleSized)game.parser.getUIObjectPointer("togs")).getState());
+
+			TipHost tips = new GameObject("tips").AddComponent<TipHost>();
+			tips.controls = new GUIObjectBase[]
+			{
+				new ImageToolbar("maps", 300, 600, 200, 30, new string[0], false, new ErrorFileClass(), "Pick a map"),
+				new HorizontalBarChart("truck", 20, 100, 200, 20, "barFull", "barEmpty", 100, false, new ErrorFileClass(), "Truck gas", false),
+				new VerticalBarChart("tank", 20, 200, 20, 100, "barFull", "barEmpty", 100, false, new ErrorFileClass(), "Tank gas", false),
+			};
+			game.Do("frames 2");
+			Assert.Equal(420, game.Drawn("Pick a map").rect.x);
+			Assert.Equal("Label", game.Drawn("Truck gas").kind);
+			Assert.Equal("Label", game.Drawn("Tank gas").kind);
 		}
 	}
 

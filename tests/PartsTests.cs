@@ -83,6 +83,8 @@ public class PartsTests
 			RowClass plain = new RowClass();
 			plain.addElement("5");
 			Assert.Equal(column, plain.rowList[0].getColor(column));
+			plain.rowList[0].content = "none";
+			Assert.Equal("none", plain.rowList[0].content);
 		}
 	}
 
@@ -107,10 +109,7 @@ public class PartsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			byte[] png = new byte[24];
-			new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 80, 0, 0, 0, 40 }.CopyTo(png, 0);
-			Directory.CreateDirectory(Path.Combine(game.dataPath, "Resources", "ArtistUIData", "Menu"));
-			File.WriteAllBytes(Path.Combine(game.dataPath, "Resources", "ArtistUIData", "Menu", "play_up.png"), png);
+			game.Png("ArtistUIData/Menu/play_up.png", 80, 40);
 			ButtonHost text = new GameObject("textHost").AddComponent<ButtonHost>();
 			text.button = new MenuTextButton("textButton", 100, 600, 120, 30, "Text", false, new ErrorFileClass(), "");
 			ButtonHost image = new GameObject("imageHost").AddComponent<ButtonHost>();
