@@ -125,7 +125,11 @@ public class MenuTests
 
 		void OnGUI()
 		{
-			foreach (GUIObjectBase control in controls) control.showToolTip(new Vector2(1, 1), new GUIStyle());
+			foreach (GUIObjectBase control in controls)
+			{
+				control.onGUI(new Vector2(1, 1), new ErrorFileClass());
+				control.showToolTip(new Vector2(1, 1), new GUIStyle());
+			}
 		}
 	}
 
@@ -150,11 +154,13 @@ public class MenuTests
 				new ImageToolbar("maps", 300, 600, 200, 30, new string[0], false, new ErrorFileClass(), "Pick a map"),
 				new HorizontalBarChart("truck", 20, 100, 200, 20, "barFull", "barEmpty", 100, false, new ErrorFileClass(), "Truck gas", false),
 				new VerticalBarChart("tank", 20, 200, 20, 100, "barFull", "barEmpty", 100, false, new ErrorFileClass(), "Tank gas", false),
+				new GUIImage("picture", 600, 100, new Texture2D(40, 20) { name = "picture" }),
 			};
 			game.Do("frames 2");
 			Assert.Equal(420, game.Drawn("Pick a map").rect.x);
 			Assert.Equal("Label", game.Drawn("Truck gas").kind);
 			Assert.Equal("Label", game.Drawn("Tank gas").kind);
+			Assert.Equal(new Rect(600, 100, 40, 20), game.Drawn("picture").rect);
 		}
 	}
 
