@@ -74,8 +74,8 @@ class TextField : GUIObjectBase
     {
         if (toolTip != string.Empty)
         {
-            float labelWidth = 200 * 1f;
-            float labelHeight = 60 * 1f;
+            float labelWidth = 200;
+            float labelHeight = 60;
             float xPos = (x * scaleFactor.x) + 120;
             float yPos = y * scaleFactor.y;
             if ((xPos + labelWidth) > Screen.width)
@@ -87,7 +87,7 @@ class TextField : GUIObjectBase
                 yPos = Screen.height - labelHeight;
             }
 
-            Rect toolTipRect = new Rect(xPos, yPos, 200 * 1f, 60 * 1f);
+            Rect toolTipRect = new Rect(xPos, yPos, labelWidth, labelHeight);
             GUI.Label(toolTipRect, toolTip, toolTipStyle);
         }
 
