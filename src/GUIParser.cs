@@ -315,8 +315,8 @@ public class GUIParser : MonoBehaviour
 				float w = getFloat(ref line,ref index);
 				float h = getFloat(ref line,ref index);
 				string imageNameString = getLabel(ref line,ref index);
-				GUIImage Image1 =  new GUIImage(imageIDString, x, y, w, h, "/Images/"+imageNameString,developmentMode,errorFileHandler);
-				addObjectToList(Image1,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
+				GUIImage guiImage =  new GUIImage(imageIDString, x, y, w, h, "/Images/"+imageNameString,developmentMode,errorFileHandler);
+				addObjectToList(guiImage,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
 			case ("ImageButton"):			
@@ -326,28 +326,28 @@ public class GUIParser : MonoBehaviour
 				float imageY = getFloat(ref line,ref index);
 				string imageString = "/Buttons/"+getLabel(ref line,ref index);
 				
-				string toolTipString0 = getLabel(ref line,ref index);
-				imgButton = new ImageButton(ImageActionString, imageX, imageY, imageString, developmentMode,errorFileHandler,toolTipString0);
+				string imageButtonToolTip = getLabel(ref line,ref index);
+				imgButton = new ImageButton(ImageActionString, imageX, imageY, imageString, developmentMode,errorFileHandler,imageButtonToolTip);
 				
 				addObjectToList(imgButton,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
 			case ("textButton"):	
 				TextButtonSized textButtonGeneric;
-				string textButtonIDString5= getLabel(ref line,ref index);
+				string textButtonIDString= getLabel(ref line,ref index);
 				float textButtonx = getFloat(ref line,ref index);
 				float textButtony = getFloat(ref line,ref index);
 				float textButtonw = getFloat(ref line,ref index);
 				float textButtonh = getFloat(ref line,ref index);
-				string textButtonFontNameString00 = getLabel(ref line,ref index);
+				string textButtonText = getLabel(ref line,ref index);
 				string textButtonToolTipString = getLabel(ref line,ref index);
 				string imageStringGeneric = "/Buttons/GENERIC/Genericbtn";
 				string font = "Eurostib";
 				string colorString = "404040ff";
-				int fontStyleInt = 22;	
-				textButtonGeneric = new TextButtonSized(textButtonIDString5,textButtonx, textButtony, imageStringGeneric,developmentMode,errorFileHandler,textButtonToolTipString, textButtonFontNameString00, textButtonw, textButtonh,font,colorString,fontStyleInt);	
+				int textButtonFontSize = 22;	
+				textButtonGeneric = new TextButtonSized(textButtonIDString,textButtonx, textButtony, imageStringGeneric,developmentMode,errorFileHandler,textButtonToolTipString, textButtonText, textButtonw, textButtonh,font,colorString,textButtonFontSize);	
 				addObjectToList(textButtonGeneric,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);				
-				Debug.Log("textButton :" + textButtonIDString5);
+				Debug.Log("textButton :" + textButtonIDString);
 				
 			break;
 			
@@ -358,15 +358,15 @@ public class GUIParser : MonoBehaviour
 				float textButtonSizedY = getFloat(ref line,ref index);
 				string imageStringtextButtonSized = "/Buttons/"+getLabel(ref line,ref index);
 				
-				string textButtonSizedToolTipString = getLabel(ref line,ref index);
+				string textButtonSizedText = getLabel(ref line,ref index);
 				float textButtonSizedWidth = getFloat(ref line,ref index);
 				float textButtonSizedHeight = getFloat(ref line,ref index);
-				string fontString100 = getLabel(ref line,ref index);
-				string colorString100 = getLabel(ref line,ref index);
-				int fontStyleInt300 = getInt(ref line,ref index);
-				string addImageStringtextButtonSized = getLabel(ref line,ref index);
+				string textButtonSizedFont = getLabel(ref line,ref index);
+				string textButtonSizedColorString = getLabel(ref line,ref index);
+				int textButtonSizedFontSize = getInt(ref line,ref index);
+				string textButtonSizedToolTipString = getLabel(ref line,ref index);
 				
-				buttonSized = new TextButtonSized(textButtonSizedIDString,textButtonSizedX, textButtonSizedY, imageStringtextButtonSized,developmentMode,errorFileHandler,addImageStringtextButtonSized, textButtonSizedToolTipString, textButtonSizedWidth,textButtonSizedHeight,fontString100,colorString100,fontStyleInt300);
+				buttonSized = new TextButtonSized(textButtonSizedIDString,textButtonSizedX, textButtonSizedY, imageStringtextButtonSized,developmentMode,errorFileHandler,textButtonSizedToolTipString, textButtonSizedText, textButtonSizedWidth,textButtonSizedHeight,textButtonSizedFont,textButtonSizedColorString,textButtonSizedFontSize);
 				
 				addObjectToList(buttonSized,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
@@ -383,83 +383,83 @@ public class GUIParser : MonoBehaviour
 					imageStringtextButtonSizedShowQty = "/Buttons/ShowQty/ShowQtybtn";	
 				}
 				
-				string textButtonSizedForShowQtyAnd_ToolTipString = getLabel(ref line,ref index);
+				string textButtonSizedForShowQtyAnd_Text = getLabel(ref line,ref index);
 				float textButtonSizedForShowQtyAnd_Width = getFloat(ref line,ref index);
 				float textButtonSizedForShowQtyAnd_Height = getFloat(ref line,ref index);
-				string font200 = getLabel(ref line,ref index);
-				string colorString200 = getLabel(ref line,ref index);
-				int fontStyleInt200 = getInt(ref line,ref index);
+				string textButtonSizedForShowQtyAnd_Font = getLabel(ref line,ref index);
+				string textButtonSizedForShowQtyAnd_ColorString = getLabel(ref line,ref index);
+				int textButtonSizedForShowQtyAnd_FontSize = getInt(ref line,ref index);
 				
-				string addImageStringtextButtonSizedForShowQtyAnd_ = getLabel(ref line,ref index);
+				string textButtonSizedForShowQtyAnd_ToolTipString = getLabel(ref line,ref index);
 				
-				buttonSizedShowQty = new TextButtonSized(textButtonSizedForShowQtyAnd_IDString,textButtonSizedForShowQtyAnd_X, textButtonSizedForShowQtyAnd_Y, imageStringtextButtonSizedShowQty,developmentMode,errorFileHandler,addImageStringtextButtonSizedForShowQtyAnd_, textButtonSizedForShowQtyAnd_ToolTipString, textButtonSizedForShowQtyAnd_Width,textButtonSizedForShowQtyAnd_Height,font200,colorString200,fontStyleInt200);	
+				buttonSizedShowQty = new TextButtonSized(textButtonSizedForShowQtyAnd_IDString,textButtonSizedForShowQtyAnd_X, textButtonSizedForShowQtyAnd_Y, imageStringtextButtonSizedShowQty,developmentMode,errorFileHandler,textButtonSizedForShowQtyAnd_ToolTipString, textButtonSizedForShowQtyAnd_Text, textButtonSizedForShowQtyAnd_Width,textButtonSizedForShowQtyAnd_Height,textButtonSizedForShowQtyAnd_Font,textButtonSizedForShowQtyAnd_ColorString,textButtonSizedForShowQtyAnd_FontSize);	
 				addObjectToList(buttonSizedShowQty,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
 			case ("textButtonGeneric"):
 				TextButtonSized buttonGeneric;
-				string TextButtonIDString200= getLabel(ref line,ref index);
-				float TextButtonX200= getFloat(ref line,ref index);
-				float TextButtonY200 = getFloat(ref line,ref index);
-				float TextButtonWidth200 = getFloat(ref line,ref index);
-				float TextButtonHeight200 = getFloat(ref line,ref index);
+				string textButtonGenericIDString= getLabel(ref line,ref index);
+				float textButtonGenericX= getFloat(ref line,ref index);
+				float textButtonGenericY = getFloat(ref line,ref index);
+				float textButtonGenericWidth = getFloat(ref line,ref index);
+				float textButtonGenericHeight = getFloat(ref line,ref index);
 				
-				string textButtonToolTipString200 = getLabel(ref line,ref index);
-				string TextButtonFontNameString200 = getLabel(ref line,ref index);
+				string textButtonGenericText = getLabel(ref line,ref index);
+				string textButtonGenericToolTipString = getLabel(ref line,ref index);
 				string imageStringtextButtonGeneric = "/Buttons/GENERIC/Genericbtn";
-				string font2 = "Eurostib";
+				string textButtonGenericFont = "Eurostib";
 				string color = "404040ff";
-				int fontStyleInt2 = 22;
-				buttonGeneric = new TextButtonSized(TextButtonIDString200, TextButtonX200, TextButtonY200, imageStringtextButtonGeneric,developmentMode,errorFileHandler,TextButtonFontNameString200, textButtonToolTipString200, TextButtonWidth200,TextButtonHeight200,font2,color,fontStyleInt2);
+				int textButtonGenericFontSize = 22;
+				buttonGeneric = new TextButtonSized(textButtonGenericIDString, textButtonGenericX, textButtonGenericY, imageStringtextButtonGeneric,developmentMode,errorFileHandler,textButtonGenericToolTipString, textButtonGenericText, textButtonGenericWidth,textButtonGenericHeight,textButtonGenericFont,color,textButtonGenericFontSize);
 				
 				addObjectToList(buttonGeneric,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
 			case ("TextToggle"):
 				TextToggle textToggle;
-				string  textToggleString1 = getLabel(ref line,ref index);
+				string  textToggleIDString = getLabel(ref line,ref index);
 				float textToggleX = getFloat(ref line,ref index); 
 				float textToggleY = getFloat(ref line,ref index);
 				float textToggleWidth = getFloat(ref line,ref index);
 				float textToggleHeight = getFloat(ref line,ref index);
-				string textToggleTooltipString = getLabel(ref line,ref index);
-				string textToggletextString = getLabel(ref line,ref index);
+				string textToggleText = getLabel(ref line,ref index);
+				string textToggleToolTipString = getLabel(ref line,ref index);
 			
-				textToggle = new TextToggle(textToggleString1, textToggleX, textToggleY, textToggleWidth,textToggleHeight, textToggleTooltipString, developmentMode,errorFileHandler,textToggletextString);
+				textToggle = new TextToggle(textToggleIDString, textToggleX, textToggleY, textToggleWidth,textToggleHeight, textToggleText, developmentMode,errorFileHandler,textToggleToolTipString);
 				addObjectToList(textToggle,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 				
 			break;
 			
 			case ("ImageToggleSized"):
 				ImageToggleSized imageToggleSized;
-				string imageToggleSizedString = getLabel(ref line,ref index);
+				string imageToggleSizedIDString = getLabel(ref line,ref index);
 				float imageToggleSizedX = getFloat(ref line,ref index);
 				float imageToggleSizedY = getFloat(ref line,ref index);
-				string imageToggleSizedTextImageString = "/Buttons/"+getLabel(ref line,ref index);
+				string imageToggleSizedImageString = "/Buttons/"+getLabel(ref line,ref index);
 				
 				string imageToggleSizedText = getLabel(ref line,ref index);
 				float imageToggleSizedWidth = getFloat(ref line,ref index);
 				float imageToggleSizedHeight = getFloat(ref line,ref index);
-				string font10 = getLabel(ref line,ref index);
-				string color10 = getLabel(ref line,ref index);
-				int fontStyleInt10 = getInt(ref line,ref index);
-				string imageCheckMarkString = getLabel(ref line,ref index);
+				string imageToggleSizedFont = getLabel(ref line,ref index);
+				string imageToggleSizedColorString = getLabel(ref line,ref index);
+				int imageToggleSizedFontSize = getInt(ref line,ref index);
+				string imageToggleSizedToolTipString = getLabel(ref line,ref index);
 				
-				imageToggleSized = new ImageToggleSized(imageToggleSizedString, imageToggleSizedX, imageToggleSizedY, imageToggleSizedTextImageString,developmentMode,errorFileHandler,imageCheckMarkString,imageToggleSizedText, imageToggleSizedWidth,imageToggleSizedHeight,font10,color10,fontStyleInt10 );
+				imageToggleSized = new ImageToggleSized(imageToggleSizedIDString, imageToggleSizedX, imageToggleSizedY, imageToggleSizedImageString,developmentMode,errorFileHandler,imageToggleSizedToolTipString,imageToggleSizedText, imageToggleSizedWidth,imageToggleSizedHeight,imageToggleSizedFont,imageToggleSizedColorString,imageToggleSizedFontSize );
 			
 				addObjectToList(imageToggleSized,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
 			case ("ImageToggle"):
 				ImageToggle imageToggleNormalSize;
-				string  imageToggle = getLabel(ref line,ref index);
-				float imageToggleString_X = getFloat(ref line,ref index); 
-				float imageToggleString_Y = getFloat(ref line,ref index);
-				string _imageString = "/Buttons/"+getLabel(ref line,ref index);
-				string imageToggletextString = getLabel(ref line,ref index);
-				string checkMarkImageString = getLabel(ref line,ref index);
+				string  imageToggleIDString = getLabel(ref line,ref index);
+				float imageToggleX = getFloat(ref line,ref index); 
+				float imageToggleY = getFloat(ref line,ref index);
+				string imageToggleImageString = "/Buttons/"+getLabel(ref line,ref index);
+				string imageToggleToolTipString = getLabel(ref line,ref index);
+				string imageToggleText = getLabel(ref line,ref index);
 					
-				imageToggleNormalSize = new ImageToggle(imageToggle, imageToggleString_X, imageToggleString_Y, _imageString,developmentMode,errorFileHandler,imageToggletextString,checkMarkImageString);
+				imageToggleNormalSize = new ImageToggle(imageToggleIDString, imageToggleX, imageToggleY, imageToggleImageString,developmentMode,errorFileHandler,imageToggleToolTipString,imageToggleText);
 				addObjectToList(imageToggleNormalSize,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
@@ -473,25 +473,25 @@ public class GUIParser : MonoBehaviour
 				float textObject_Y = getFloat(ref line,ref index);
 
 				string textObjectString = getLabel(ref line,ref index);
+				string textObjectFont = getLabel(ref line,ref index);
 				string textObjectColorString = getLabel(ref line,ref index);
-				string FontNameString200 = getLabel(ref line,ref index);
-				int FontNameInt200  = getInt(ref line,ref index);
-				string  toolTipImageString  = getLabel(ref line,ref index);
+				int textObjectFontSize  = getInt(ref line,ref index);
+				string  textObjectToolTipString  = getLabel(ref line,ref index);
 				
 				switch(label)
 				{
 					case ("TextCenter"):
-					textObject = new TextCenter(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectColorString,FontNameString200,errorFileHandler, toolTipImageString, FontNameInt200);
+					textObject = new TextCenter(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectFont,textObjectColorString,errorFileHandler, textObjectToolTipString, textObjectFontSize);
 					break;
 					case ("TextLeft"):
-					textObject = new TextLeft(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectColorString,FontNameString200,errorFileHandler, toolTipImageString, FontNameInt200);
+					textObject = new TextLeft(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectFont,textObjectColorString,errorFileHandler, textObjectToolTipString, textObjectFontSize);
 					break;
 					case ("TextRight"):
-					textObject = new TextRight(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectColorString,FontNameString200,errorFileHandler, toolTipImageString, FontNameInt200);
+					textObject = new TextRight(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectFont,textObjectColorString,errorFileHandler, textObjectToolTipString, textObjectFontSize);
 					break;
 					case ("TextFull"):
-					float textHeight200 = getFloat(ref line,ref index);
-					textObject = new TextFull(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectColorString,FontNameString200,textHeight200,errorFileHandler, toolTipImageString, FontNameInt200);
+					float textFullWidth = getFloat(ref line,ref index);
+					textObject = new TextFull(textObjectIDString,textObject_X,textObject_Y,textObjectString,textObjectFont,textObjectColorString,textFullWidth,errorFileHandler, textObjectToolTipString, textObjectFontSize);
 					break;
 				}
 				
@@ -532,38 +532,38 @@ public class GUIParser : MonoBehaviour
 				float tableY = getFloat(ref line,ref index);
 				float tableWidth = getFloat(ref line,ref index);
 				float tableHeight = getFloat(ref line,ref index);
-				float rowHeight = getFloat(ref line,ref index);  //float
-				float HeaderHeight = getFloat(ref line,ref index);//Float
+				float tableHeaderHeight = getFloat(ref line,ref index);  //float
+				float tableBodyHeight = getFloat(ref line,ref index);//Float
 				int numberofCollumns = getInt(ref line,ref index);
 				List<CollumnClass> thisColumnData = new List<CollumnClass>();
 				for(int i=0; i<numberofCollumns;i++ )
 				{
-					float thisRightEdge = getFloat(ref line,ref index);
+					float thisColumnWidth = getFloat(ref line,ref index);
 					string header = getLabel(ref line,ref index);
 		
-					thisColumnData.Add(new CollumnClass(thisRightEdge,header));
+					thisColumnData.Add(new CollumnClass(thisColumnWidth,header));
 				}
 					
-				string rowButton = getLabel(ref line,ref index);	
-				string headerButton = getLabel(ref line,ref index);
-				string addImageParam4 = getLabel(ref line,ref index);
-				int highlightX = getInt(ref line,ref index);
-				int highlightY = getInt(ref line,ref index);
-				int numberOfRows = getInt(ref line,ref index);
+				string tableFont = getLabel(ref line,ref index);	
+				string tableColorString = getLabel(ref line,ref index);
+				string tableToolTipString = getLabel(ref line,ref index);
+				int tableHeaderFontSize = getInt(ref line,ref index);
+				int tableBodyFontSize = getInt(ref line,ref index);
+				int tableShowScrollBars = getInt(ref line,ref index);
 				
 				bool bScrollingHeader = false;
 				
 				if(label == "tableScrollingHeader")
 				{
 					bScrollingHeader = true;
-					numberOfRows = 1;
+					tableShowScrollBars = 1;
 				}
 
 				UITable newTable = new UITable(tableIDString, tableX, tableY,tableWidth,tableHeight,
-							numberofCollumns,thisColumnData,rowButton,headerButton,addImageParam4,
-							developmentMode,errorFileHandler,rowHeight,HeaderHeight,
-							ref tableBorderStyle,highlightX,highlightY,
-							headerElement,bodyElement, bScrollingHeader, numberOfRows);
+							numberofCollumns,thisColumnData,tableFont,tableColorString,tableToolTipString,
+							developmentMode,errorFileHandler,tableHeaderHeight,tableBodyHeight,
+							ref tableBorderStyle,tableHeaderFontSize,tableBodyFontSize,
+							headerElement,bodyElement, bScrollingHeader, tableShowScrollBars);
 							
 				addObjectToList(newTable,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 				
@@ -582,9 +582,9 @@ public class GUIParser : MonoBehaviour
 			break;
 			
 			case ("VerticalSliderStyle"):
-				string SliderName200 = "/"+getLabel(ref line,ref index);
-				string thumbName200 = "/"+getLabel(ref line,ref index);
-				setUpVerticalSliderSkin(genericSkin,SliderName200,thumbName200,developmentMode,errorFileHandler);
+				string verticalSliderName = "/"+getLabel(ref line,ref index);
+				string verticalThumbName = "/"+getLabel(ref line,ref index);
+				setUpVerticalSliderSkin(genericSkin,verticalSliderName,verticalThumbName,developmentMode,errorFileHandler);
 			break;
 			
 			case ("popUpBackGround"):
@@ -603,10 +603,10 @@ public class GUIParser : MonoBehaviour
 				string hBarChartBarImageString = getLabel(ref line,ref index);
 				string hBarChartBackGroundImageString = getLabel(ref line,ref index);
 				float hBarChartMaxValue = getFloat(ref line,ref index);
-				string FontNameString5000 = getLabel(ref line,ref index);
-				bool hBarChartAddText = (getFloat(ref line,ref index)==1)?true:false;
+				string hBarChartToolTipString = getLabel(ref line,ref index);
+				bool hBarChartRounded = (getFloat(ref line,ref index)==1)?true:false;
 				
-				HorizontalBarChart hBarChart = new HorizontalBarChart(hBarChartIDString,hBarChartX,hBarChartY,hBarChartWidth,hBarChartHeight,hBarChartBarImageString,hBarChartBackGroundImageString,hBarChartMaxValue,developmentMode,errorFileHandler,FontNameString5000,hBarChartAddText);
+				HorizontalBarChart hBarChart = new HorizontalBarChart(hBarChartIDString,hBarChartX,hBarChartY,hBarChartWidth,hBarChartHeight,hBarChartBarImageString,hBarChartBackGroundImageString,hBarChartMaxValue,developmentMode,errorFileHandler,hBarChartToolTipString,hBarChartRounded);
 				addObjectToList(hBarChart,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 
@@ -619,10 +619,10 @@ public class GUIParser : MonoBehaviour
 				string vBarChartBarImageString = getLabel(ref line,ref index);
 				string vBarChartBackGroundImageString = getLabel(ref line,ref index);
 				float vBarChartMaxValue = getFloat(ref line,ref index);
-				string FontNameString6000 = getLabel(ref line,ref index);
-				bool vBarChartAddText = (getFloat(ref line,ref index)==1)?true:false;
+				string vBarChartToolTipString = getLabel(ref line,ref index);
+				bool vBarChartRounded = (getFloat(ref line,ref index)==1)?true:false;
 				
-				VerticalBarChart vBarChart = new VerticalBarChart(vBarChartIDString,vBarChartX,vBarChartY,vBarChartWidth,vBarChartHeight,vBarChartBarImageString,vBarChartBackGroundImageString,vBarChartMaxValue,developmentMode,errorFileHandler,FontNameString6000,vBarChartAddText);
+				VerticalBarChart vBarChart = new VerticalBarChart(vBarChartIDString,vBarChartX,vBarChartY,vBarChartWidth,vBarChartHeight,vBarChartBarImageString,vBarChartBackGroundImageString,vBarChartMaxValue,developmentMode,errorFileHandler,vBarChartToolTipString,vBarChartRounded);
 				addObjectToList(vBarChart,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
@@ -632,13 +632,13 @@ public class GUIParser : MonoBehaviour
 				float textFieldY = getFloat(ref line,ref index);
 				float textFieldWidth = getFloat(ref line,ref index);
 				float textFieldHeight = getFloat(ref line,ref index);
-				string textFieldToolTip = getLabel(ref line,ref index);
-				string textFieldLabelString = getLabel(ref line,ref index);
-				string fontString = getLabel(ref line,ref index);
-				int textFieldFontStypeInt = getInt(ref line,ref index);
+				string textFieldText = getLabel(ref line,ref index);
+				string textFieldFont = getLabel(ref line,ref index);
 				string textFieldColorString = getLabel(ref line,ref index);
+				int textFieldFontSize = getInt(ref line,ref index);
+				string textFieldToolTip = getLabel(ref line,ref index);
 				
-				TextField tField = new TextField(textFieldIDString,textFieldX,textFieldY,textFieldWidth,textFieldHeight,textFieldToolTip,textFieldLabelString,fontString,developmentMode,errorFileHandler,textFieldColorString,textFieldFontStypeInt,blackTexture);
+				TextField tField = new TextField(textFieldIDString,textFieldX,textFieldY,textFieldWidth,textFieldHeight,textFieldText,textFieldFont,textFieldColorString,developmentMode,errorFileHandler,textFieldToolTip,textFieldFontSize,blackTexture);
 				addObjectToList(tField,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
@@ -648,13 +648,13 @@ public class GUIParser : MonoBehaviour
 				float beginScrollViewY = getFloat(ref line,ref index);
 				float ScrollviewWidthf = getFloat(ref line,ref index);
 				float ScrollviewHeightf = getFloat(ref line,ref index);
-				float totalPossibleWidth = getFloat(ref line,ref index);
-				float totalPossibleHeight = getFloat(ref line,ref index);
-				float vertButton = getFloat(ref line,ref index);
-				float horizButton = getFloat(ref line,ref index);
+				float viewX = getFloat(ref line,ref index);
+				float viewY = getFloat(ref line,ref index);
+				float viewWidth = getFloat(ref line,ref index);
+				float viewHeight = getFloat(ref line,ref index);
 				string tooltipString = getLabel(ref line,ref index);
 				
-				BeginScrollView scrollView = new BeginScrollView(beginScrollViewIDString,beginScrollViewX,beginScrollViewY,ScrollviewWidthf,ScrollviewHeightf,totalPossibleWidth,totalPossibleHeight,vertButton,horizButton,developmentMode,errorFileHandler,tooltipString);
+				BeginScrollView scrollView = new BeginScrollView(beginScrollViewIDString,beginScrollViewX,beginScrollViewY,ScrollviewWidthf,ScrollviewHeightf,viewX,viewY,viewWidth,viewHeight,developmentMode,errorFileHandler,tooltipString);
 				addObjectToList(scrollView,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 				Debug.Log("BeginScrollView!");
 			break;
@@ -671,14 +671,14 @@ public class GUIParser : MonoBehaviour
 				string textToolBarIDString = getLabel(ref line,ref index);
 				float textToolbarX = getFloat(ref line,ref index);
 				float textToolbarY = getFloat(ref line,ref index);
-				float textToolbarButtonWidth = getFloat(ref line,ref index);
-				float textToolbarButtonHeight = getFloat(ref line,ref index);
+				float textToolbarWidth = getFloat(ref line,ref index);
+				float textToolbarHeight = getFloat(ref line,ref index);
 				
 				int textToolbarLabelsInt = getInt(ref line,ref index);
-				string fontString10000 = getLabel(ref line,ref index);
+				string textToolbarFont = getLabel(ref line,ref index);
 				
 				string toolbarColorString = getLabel(ref line,ref index);
-				int fontStypeInt10000 = getInt(ref line,ref index);
+				int textToolbarFontSize = getInt(ref line,ref index);
 				
 
 				for(int i=0;i<textToolbarLabelsInt;i++)
@@ -688,7 +688,7 @@ public class GUIParser : MonoBehaviour
 				}				
 				string textToolbarTooltipString= getLabel(ref line,ref index);
 				
-				TextToolbar textLabelToolbar = new TextToolbar(textToolBarIDString,textToolbarX,textToolbarY,textToolbarButtonWidth,textToolbarButtonHeight,toolbarlabels.ToArray(),developmentMode,errorFileHandler,textToolbarTooltipString,fontString10000,toolbarColorString,fontStypeInt10000);
+				TextToolbar textLabelToolbar = new TextToolbar(textToolBarIDString,textToolbarX,textToolbarY,textToolbarWidth,textToolbarHeight,toolbarlabels.ToArray(),developmentMode,errorFileHandler,textToolbarTooltipString,textToolbarFont,toolbarColorString,textToolbarFontSize);
 				addObjectToList(textLabelToolbar,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;
 			
@@ -697,8 +697,8 @@ public class GUIParser : MonoBehaviour
 				string imageToolBarIDString = getLabel(ref line,ref index);
 				float imageToolbarX = getFloat(ref line,ref index);
 				float imageToolbarY = getFloat(ref line,ref index);
-				float imageToolbarButtonWidth = getFloat(ref line,ref index);
-				float imageToolbarButtonHeight = getFloat(ref line,ref index);
+				float imageToolbarWidth = getFloat(ref line,ref index);
+				float imageToolbarHeight = getFloat(ref line,ref index);
 				
 				int imageToolbarImagesInt = getInt(ref line,ref index);
 				
@@ -709,7 +709,7 @@ public class GUIParser : MonoBehaviour
 				}				
 				string imageToolbarTooltipString= getLabel(ref line,ref index);
 				
-				ImageToolbar imageToolbar = new ImageToolbar(imageToolBarIDString,imageToolbarX,imageToolbarY,imageToolbarButtonWidth,imageToolbarButtonHeight,toolbarImages.ToArray(),developmentMode,errorFileHandler,imageToolbarTooltipString);
+				ImageToolbar imageToolbar = new ImageToolbar(imageToolBarIDString,imageToolbarX,imageToolbarY,imageToolbarWidth,imageToolbarHeight,toolbarImages.ToArray(),developmentMode,errorFileHandler,imageToolbarTooltipString);
 				addObjectToList(imageToolbar,ref objectList,ref numberOfUIElements,lineNumber,ref ThisUIElelementTable);
 			break;			
 		}
