@@ -48,9 +48,7 @@ using UnityEngine;
         
         int boarderWidth = 4;
         Rect boarderRect = new Rect(scaledPosition.x - boarderWidth, scaledPosition.y - boarderWidth, scaledPosition.width + (boarderWidth * 2), scaledPosition.height + (boarderWidth * 2));
-        string tempString = string.Empty;
-
-        GUI.Box(boarderRect,tempString);
+        GUI.Box(boarderRect,string.Empty);
     }
 
     public void setWidth(int width)

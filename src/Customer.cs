@@ -156,8 +156,7 @@ public class Customer {
 	}
 	
 	public float getUsableCapacity(){
-		var value = capacity - safetyLevel;
-		return value;
+		return capacity - safetyLevel;
 	}
 	
 	public void debugValues(){
@@ -182,13 +181,11 @@ public class Customer {
 			index = 0;
 		}
 		
-		var value = predicatedTankLevels[index];
-		return value;
+		return predicatedTankLevels[index];
 	}
 	
 	public float getGasLevelHour(int hour){
-		var value = predicatedTankLevels[hour];
-		return value;
+		return predicatedTankLevels[hour];
 	}
 	
 	

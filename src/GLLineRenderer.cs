@@ -62,10 +62,8 @@ public class GLLineRenderer : MonoBehaviour {
 	
 	public void drawLineToScreen(Vector3 startPoint, Vector3 endPoint,Color color, float lineWidth, float arrowSize)
 	{	
-		Vector3 newStart = startPoint; 
-		Vector3 newEnd = endPoint;
-		Vector3 screenStart = thisCamera.WorldToScreenPoint(newStart);
-		Vector3 screenEnd = thisCamera.WorldToScreenPoint(newEnd);
+		Vector3 screenStart = thisCamera.WorldToScreenPoint(startPoint);
+		Vector3 screenEnd = thisCamera.WorldToScreenPoint(endPoint);
 		screenStart.z = 0;
 		screenEnd.z = 0;
 		// dirn points from the end toward the start in screen pixels.

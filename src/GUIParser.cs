@@ -116,8 +116,7 @@ public class GUIParser : MonoBehaviour
 		string tempString = string.Empty;
 		foreach (char c in LocalizedFile) 
        	{ 
-			int i =  (int)c;
-			if  (i < 30)
+			if  (c < 30)
 			{
 				if(tempString.Length>0)
 				{parseLocalizationLine(tempString);}
@@ -198,8 +197,7 @@ public class GUIParser : MonoBehaviour
 		{
 			foreach (char c in GUIFile) 
 	       	{ 
-				int i =  (int)c;
-				if  (i < 30)
+				if  (c < 30)
 				{
 					if(tempString.Length>0)
 					{
@@ -860,8 +858,7 @@ public class GUIParser : MonoBehaviour
 	
 	public int getUIObjectIndex(string ID)
 	{
-		int returnIndex = (int)UIElelementTable[ID];
-		return returnIndex;
+		return (int)UIElelementTable[ID];
 	}
 	
 	public GUIObjectBase getUIObjectPointer(string ID)
@@ -876,8 +873,7 @@ public class GUIParser : MonoBehaviour
 			Debug.Log("Missing token "+ID);
 			return null;
 		}
-		GUIObjectBase returnValue = GUIObjectList[index];
-		return returnValue;
+		return GUIObjectList[index];
 	}
 	public void setPrimaryValueByID(string ID,Texture2D newValue)
 	{
@@ -938,8 +934,7 @@ public class GUIParser : MonoBehaviour
 			Debug.Log("Missing token "+ID);
 			return null;
 		}
-		GUIObjectBase returnValue = PopupObjectList[index];
-		return returnValue;
+		return PopupObjectList[index];
 	}
 	public void setPrimaryPopUpValueByID(string ID,string newValue)
 	{
@@ -1090,14 +1085,14 @@ public class GUIParser : MonoBehaviour
 		
 		UIReturnObject returnObject;
 		
-		Vector2 modifiedScreenSize = new Vector2((float)Screen.width/relativeScreenSize.x,(float)Screen.height/relativeScreenSize.y);
+		Vector2 modifiedScreenSize = new Vector2(Screen.width/relativeScreenSize.x,Screen.height/relativeScreenSize.y);
 		for(int i = 0;i<numberOfUIElements;i++)
 		{
 			if(PopupOpen==true)
 			{
 				GUI.enabled = false;
 			}
-			GUIObjectList[i].bounds = new Vector2((float)Screen.width,(float)Screen.height);
+			GUIObjectList[i].bounds = new Vector2(Screen.width,Screen.height);
 			returnObject = GUIObjectList[i].onGUI(modifiedScreenSize,errorFileHandler) ;
 			if(returnObject.ControlID !=string.Empty)
 			{

@@ -374,8 +374,7 @@ public class GameControlVariables {
 		if (_totalCostToDate == 0) {
 			return 0;
 		}
-		float ratio = _totalDeliveredToDate / _totalCostToDate;
-		return ratio;
+		return _totalDeliveredToDate / _totalCostToDate;
 	}
 	
 	public float getTenorScore(){
@@ -384,8 +383,7 @@ public class GameControlVariables {
 		if (cost == 0) {
 			return 0;	
 		}
-		float ratio = totaldelivered/cost;
-		return ratio;
+		return totaldelivered/cost;
 	}
 	
 	

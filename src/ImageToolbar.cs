@@ -63,10 +63,9 @@ public class ImageToolbar : GUIObjectBase {
             {
                 toolbarInt = returnCheck;
                 //pass up that the toolbar was pressed.
-                string tempString = ID;
                 List<object> objectList = new List<object>();
                 objectList.Add(this);
-                return new UIReturnObject(tempString, objectList);
+                return new UIReturnObject(ID, objectList);
             }
 
             return new UIReturnObject();

@@ -59,10 +59,9 @@ class TextField : GUIObjectBase
         stringToEdit = GUI.TextField(textRect, stringToEdit, fieldStyle);
         if (tempString != stringToEdit)
         {
-            string tempID = ID;
             List<object> objectList = new List<object>();
             objectList.Add(this);
-            return new UIReturnObject(tempID, objectList);
+            return new UIReturnObject(ID, objectList);
         }
         else
         {

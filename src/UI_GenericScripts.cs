@@ -345,7 +345,7 @@ public abstract class GUIObjectBase
 	{
 		if(buttonRect.x < 0)
 		{
-			buttonRect.x = (float)(bounds.x - buttonRect.width) * 0.5f;
+			buttonRect.x = (bounds.x - buttonRect.width) * 0.5f;
 		}
 	}
 	
@@ -423,13 +423,12 @@ internal sealed class horizontalSlider: GUIObjectBase
 		if(currentValue != newValue)
 		{
 			currentValue = newValue;
-			string controlID = ID;
 			List<System.Object> arguments = new List<System.Object>();
 			// The event carries the control itself first and the snapped value second, so a
 			// handler can read both without looking the control up by ID.
 			arguments.Add(this);
 			arguments.Add(newValue);
-			return new UIReturnObject (controlID, arguments);
+			return new UIReturnObject (ID, arguments);
 		}
 		return new UIReturnObject ();
 	}
@@ -779,12 +778,11 @@ internal sealed class verticalSlider: GUIObjectBase
 		if(currentValue != newValue)
 		{
 			currentValue = newValue;
-			string controlID = ID;
 			List<System.Object> arguments = new List<System.Object>();
 			// Unlike the horizontal slider, the event carries only the control itself; the handler
 			// reads currentValue for the new value.
 			arguments.Add(this);
-			return new UIReturnObject (controlID, arguments);
+			return new UIReturnObject (ID, arguments);
 		}
 		return new UIReturnObject ();
 	}

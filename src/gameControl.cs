@@ -662,8 +662,7 @@ public class gameControl : MonoBehaviour {
 	}
 	
 	public VehicleScript getSelectedVehicleScript() {
-		VehicleScript thisVehicleScript = gameControlVariables.getSelectedVehicle().GetComponent<VehicleScript>();
-		return thisVehicleScript;
+		return gameControlVariables.getSelectedVehicle().GetComponent<VehicleScript>();
 	}
 	
 	public float getCorrectRouteElements() {
@@ -697,20 +696,16 @@ public class gameControl : MonoBehaviour {
 	
 	// ************ group of functions to return information about training options
 	public float getCorrectOvertime(GameObject GO) {
-		float overTime = 0f;
-		overTime = getCorrectDepartureTime(GO) * 60f - getCorrectMaxAmplitude();
-		return overTime;
+		return getCorrectDepartureTime(GO) * 60f - getCorrectMaxAmplitude();
 	}
 	
 	//******************** Call in penalty
 	public int getEmergencyTripPenaltyCost() {
-		int penaltyCost = (int)gameControlVariables.getEmergencyTripPenaltyCost();
-		return penaltyCost;
+		return (int)gameControlVariables.getEmergencyTripPenaltyCost();
 	}
 	
 	public int getOvertimePenaltyCost() {
-		int overTimeCost = (int)gameControlVariables.getOvertimePenaltyCost();
-		return overTimeCost;
+		return (int)gameControlVariables.getOvertimePenaltyCost();
 	}
 	
 	
