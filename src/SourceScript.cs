@@ -72,8 +72,8 @@ public class SourceScript : MonoBehaviour {
 
 	void displayGasTransferPopup()
 	{
-		int num_vehicles=gameControlScript.gameControlVariables.getSelectedVehicleIndex();
-		selectedVehicle=gameControlScript.gameControlVariables.vehicles[num_vehicles];
+		int selectedIndex=gameControlScript.gameControlVariables.getSelectedVehicleIndex();
+		selectedVehicle=gameControlScript.gameControlVariables.vehicles[selectedIndex];
 		
 		if ((gameControlScript.getCorrectTankCapacity(selectedVehicle)>selectedVehicle.getInterimVehicleGasLevel()) && (selectedVehicle.getVehicleObject().GetComponent<VehicleScript>().canLoadTruckNew()))
 		{

@@ -652,13 +652,13 @@ public class VehicleScript : MonoBehaviour
 	
 	public float getDepartureTime(GameObject destinationObject)
 	{
-		float departureTime_=getArrivalTime(destinationObject);
+		float departureTime=getArrivalTime(destinationObject);
 		
 		CustomerScript customer = destinationObject.GetComponent<CustomerScript>();
 		if (customer!=null)	
-			departureTime_+=customer.controlData.setupTime/60;
+			departureTime+=customer.controlData.setupTime/60;
 		
-		return departureTime_;		
+		return departureTime;		
 	}
 	
 	public void removeNode(DestinationNode thisNode)

@@ -77,18 +77,18 @@ public class endGame : MonoBehaviour {
 		string titlesText = feedbackTitles.text;
 		string[] titleLines = titlesText.Split('\n');
 		
-		List<string> tempStringList1; 
+		List<string> rowValues; 
 		int counter = -1;
 		foreach (string line in titleLines)
 		{
 			if(line != string.Empty)
 			{
-				tempStringList1 = new List<string>();
-				tempStringList1.Add(line.Trim() );
-				tempStringList1.Add(getPlayerValue(counter));
-				tempStringList1.Add(getTenorValue(counter));
-				tempStringList1.Add(getUnit(counter));
-				feedbackTable.addRow(tempStringList1, null);
+				rowValues = new List<string>();
+				rowValues.Add(line.Trim() );
+				rowValues.Add(getPlayerValue(counter));
+				rowValues.Add(getTenorValue(counter));
+				rowValues.Add(getUnit(counter));
+				feedbackTable.addRow(rowValues, null);
 			}
 			counter++;
 		}
