@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 16: GUIParser builds menus and popups from format files and hands on their commands.
+// GUIParser builds menus and popups from format files and hands on their commands.
 public class MenuTests
 {
 	class Recorder : MonoBehaviour

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 18 to 20: parts other code calls, on a game the scene has set going.
+// Parts other code calls, on a game the scene has set going.
 public class PartsTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 to 12: playing days on the first map, through the scene the start builds.
+// Playing days on the first map, through the scene the start builds.
 public class PlayTests
 {
 	static DrawnItem gauge(TestGame game, string customer)

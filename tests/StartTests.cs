@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 4, 13 to 15 and 17: signing in, starting, server errors, the local start, saving,
-// loading and quitting, through the scene the start builds.
+// Signing in, starting, server errors, the local start, saving, loading and quitting, through
+// the scene the start builds.
 public class StartTests
 {
 	[Fact]
